@@ -60,7 +60,8 @@ public class RateUs : MonoBehaviour
     private void Start()
     {
         int rate = PlayerPrefs.GetInt("RateUs", 0);
-        // Reads a launch counter kept elsewhere; a missing key gives 0.
+        // Counts this launch, then reads the launch counter, so the third launch reads 3.
+        PlayerPrefs.SetInt("GameStart", PlayerPrefs.GetInt("GameStart") + 1);
         int starts = PlayerPrefs.GetInt("GameStart");
 
         if (rate == 0)
