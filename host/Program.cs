@@ -26,6 +26,7 @@ public static class Program
 			StandIn.AddScene(scene, () => StandIn.Log("scene " + scene + " has no builder yet: loaded empty"));
 		}
 		MenuScene.Register();
+		EndlessScene.Register();
 	}
 
 	public static int Main(string[] args)
@@ -141,6 +142,9 @@ public static class Program
 		Toggle toggle = go.GetComponent<Toggle>();
 		if (toggle != null)
 			s += " isOn=" + toggle.isOn.ToString().ToLowerInvariant();
+		Animator animator = go.GetComponent<Animator>();
+		if (animator != null)
+			s += " state=" + animator.state;
 		AudioSource audio = go.GetComponent<AudioSource>();
 		if (audio != null)
 			s += " audio=" + (audio.clip == null ? "none" : audio.clip.name) + (audio.isPlaying ? " playing" : " stopped") + " volume=" + audio.volume.ToString("F2");

@@ -88,7 +88,7 @@ public class RollsScript : AbstractBulletScript {
 			// check fires the achievement only on the fifth catch.
 			m_static_achvemen_cath_5_roll += 1f;
 			if(m_static_achvemen_cath_5_roll == 5f) {
-				GPS_manager.Instance.getTheAchiv("ACHIEVEMENT_ID_CATCH_5_ROLLS");
+				GPS_manager.Instance.getTheAchiv(GPS_manager.Instance.ACH_CATH_5_ROLL);
 			}
 		}
 
@@ -97,7 +97,7 @@ public class RollsScript : AbstractBulletScript {
 			Messenger<Vector3, string>.Broadcast("TxR", transform.position, (-m_money).ToString() );
 			m_static_achvemen_bad_5_roll += 1f;
 			if(m_static_achvemen_bad_5_roll == 5f) {
-				GPS_manager.Instance.getTheAchiv("ACHIEVEMENT_ID_BAD_5_ROLLS");
+				GPS_manager.Instance.getTheAchiv(GPS_manager.Instance.ACH_CATH_5_BAD_ROLL);
 			}
 		}
 

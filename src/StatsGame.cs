@@ -165,6 +165,11 @@ public class StatsGame : MonoBehaviour {
 			m_max_score = m_curr_score;
 			m_is_new_record = true;
 		}
+		// The level is one more than the run's score divided by 10; a rise is announced as "Level".
+		if(m_curr_score / 10 + 1 > m_curr_level)
+		{
+			Messenger<int>.Broadcast("Level", m_curr_score / 10 + 1);
+		}
 	}
 
 	private void addLevel(int value)

@@ -316,15 +316,17 @@ namespace UnityEngine
 			return StandIn.start_coroutine(this, routine, null);
 		}
 
+		/// <summary>Starts the method of that name as a coroutine; a method that returns nothing just runs, as in Unity.</summary>
 		public Coroutine StartCoroutine(string methodName)
 		{
-			IEnumerator routine = StandIn.call(this, methodName) as IEnumerator;
-			if (routine == null)
+			if (StandIn.find(GetType(), methodName, 0) == null)
 			{
 				StandIn.error("Coroutine '" + methodName + "' couldn't be started! (" + name + ")");
 				return null;
 			}
-			return StandIn.start_coroutine(this, routine, methodName);
+			if (StandIn.call(this, methodName) is IEnumerator routine)
+				return StandIn.start_coroutine(this, routine, methodName);
+			return null;
 		}
 
 		public void StopCoroutine(string methodName)

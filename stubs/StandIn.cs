@@ -195,6 +195,7 @@ namespace UnityEngine
 			s_prefs_file = null;
 			PlayerPrefs.DeleteAll();
 			CrossPlatformInputManager.clear();
+			Physics2D.clear();
 			Appodeal.clear();
 			Social.clear();
 			UnityEngine.Analytics.Analytics.clear();
