@@ -1,4 +1,6 @@
+using Func = System.Func<UnityEngine.UI.Text[]>;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -108,13 +110,14 @@ public class SimplePoolTests : GameTest
 		root.SetActive(false);
 		root.AddComponent<ManagerTextRender>().m_canvas = canvas.GetComponent<Canvas>();
 		root.SetActive(true);
-		Assert.Equal(15, canvas.transform.childCount);
-		Assert.All(canvas.GetComponentsInChildren<Text>(), t => Assert.False(t.gameObject.activeSelf));
+		Func texts = () => canvas.transform.Cast<Transform>().Where(t => t.GetComponent<TextHide>() != null).Select(t => t.GetComponent<Text>()).ToArray();
+		Assert.Equal(15, texts().Length);
+		Assert.All(texts(), t => Assert.False(t.gameObject.activeSelf));
 
 		for (int i = 0; i < 16; i++)
 			Messenger<Vector3, string>.Broadcast("TxG", new Vector3(0, 0, 0), "+" + i);
-		Assert.Equal(16, canvas.transform.childCount);
-		Text last = canvas.transform.GetChild(15).GetComponent<Text>();
+		Assert.Equal(16, texts().Length);
+		Text last = texts()[15];
 		Assert.True(last.gameObject.activeSelf);
 		Assert.Equal("+15", last.text);
 		Assert.Equal(new Color(0.2666667f, 0.5803922f, 0.2901961f), last.color);
