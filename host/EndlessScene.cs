@@ -117,6 +117,15 @@ public static class EndlessScene
 
 	static void build_spawner(GameObject root, Constants.Difficulty difficulty)
 	{
+		SpawnerBullet script = build_spawner(root).AddComponent<SpawnerBullet>();
+		script.m_difficulty = difficulty;
+		script.m_wave_levels = build_waves(root);
+		script.m_bullet_list = new System.Collections.Generic.List<GameObject> { Prefabs.BulletAxe, Prefabs.BulletShuriken, Prefabs.BulletSpear };
+	}
+
+	/// <summary>A spawner with six spawn points, three on the right throwing left and three on the left throwing right, and its BulletContainer.</summary>
+	public static GameObject build_spawner(GameObject root)
+	{
 		Build.Child(root, "BulletContainer");
 		GameObject spawner = Build.Child(root, "SpawnerBullet");
 		for (int i = 0; i < 6; i++)
@@ -124,16 +133,19 @@ public static class EndlessScene
 			GameObject spawn = Build.Child(spawner, "spawn_" + (i + 1), new Vector3(i < 3 ? 8 : -8, 0.6f - 0.6f * (i % 3), 0), typeof(Spawn));
 			Build.Set(spawn.GetComponent<Spawn>(), "m_curr_direction", i < 3 ? Constants.Direction.LEFT : Constants.Direction.RIGHT);
 		}
+		return spawner;
+	}
+
+	/// <summary>Three wave levels of concrete waves, from single weapons to enemies.</summary>
+	public static System.Collections.Generic.List<WaveLevel> build_waves(GameObject root)
+	{
 		GameObject waves = Build.Child(root, "Waves");
-		SpawnerBullet script = spawner.AddComponent<SpawnerBullet>();
-		script.m_difficulty = difficulty;
-		script.m_wave_levels = new System.Collections.Generic.List<WaveLevel>
+		return new System.Collections.Generic.List<WaveLevel>
 		{
 			wave_level(waves, "WaveLevel_1", new[] { Prefabs.BulletShuriken }, new[] { Prefabs.BulletAxe }),
 			wave_level(waves, "WaveLevel_2", new[] { Prefabs.BulletShuriken, Prefabs.BulletAxe }, new[] { Prefabs.BulletSpear, Prefabs.Enemy_1 }),
 			wave_level(waves, "WaveLevel_3", new[] { Prefabs.BulletSpear, Prefabs.Enemy_2, Prefabs.BulletShuriken }, new[] { Prefabs.Enemy_3, Prefabs.BulletAxe, Prefabs.BulletSpear }),
 		};
-		script.m_bullet_list = new System.Collections.Generic.List<GameObject> { Prefabs.BulletAxe, Prefabs.BulletShuriken, Prefabs.BulletSpear };
 	}
 
 	static WaveLevel wave_level(GameObject parent, string name, params GameObject[][] waves)

@@ -27,6 +27,7 @@ public static class Program
 		}
 		MenuScene.Register();
 		EndlessScene.Register();
+		StoryScene.Register();
 	}
 
 	public static int Main(string[] args)

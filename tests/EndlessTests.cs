@@ -47,32 +47,6 @@ public abstract class EndlessTest : GameTest
 		return Find("Game").GetComponent<StatsGame>();
 	}
 
-	/// <summary>The nearest thing to kick whose distance from the samurai lies between min and max.</summary>
-	protected static AbstractBulletScript nearest(float min, float max, Func<AbstractBulletScript, bool> target = null)
-	{
-		return StandIn.s_components.OfType<AbstractBulletScript>()
-			.Where(b => (target == null || target(b)) && b.isActiveAndEnabled && !b.IsUse && Math.Abs(b.transform.position.x) > min && Math.Abs(b.transform.position.x) < max && b.transform.position.y < 2)
-			.OrderBy(b => Math.Abs(b.transform.position.x)).FirstOrDefault();
-	}
-
-	/// <summary>Plays frames, kicking toward whatever is about to reach the samurai, until done or the time is up.</summary>
-	protected static bool play(Func<bool> done, float seconds, bool kick = true, Func<AbstractBulletScript, bool> target = null)
-	{
-		float last_kick = -1;
-		for (int frame = 0; frame < seconds / StandIn.FRAME; frame++)
-		{
-			AbstractBulletScript near = nearest(1.2f, 2.8f, target);
-			if (kick && near != null && Time.time - last_kick > 0.3f)
-			{
-				CrossPlatformInputManager.SetButtonDown(near.transform.position.x < 0 ? "LBt" : "RBt");
-				last_kick = Time.time;
-			}
-			StandIn.Frame();
-			if (done())
-				return true;
-		}
-		return false;
-	}
 }
 
 public class EndlessTests : EndlessTest

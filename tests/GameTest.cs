@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using UnityStandardAssets.CrossPlatformInput;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -68,5 +70,36 @@ public abstract class GameTest : IDisposable
 	protected static string Scene()
 	{
 		return SceneManager.GetActiveScene().name;
+	}
+
+	/// <summary>The nearest thing to kick whose distance from the samurai lies between min and max.</summary>
+	protected static AbstractBulletScript nearest(float min, float max, Func<AbstractBulletScript, bool> target = null)
+	{
+		GameObject player = Build.Find("PlayerSamurai");
+		if (player == null || !player.activeInHierarchy)
+			return null;
+		float x = player.transform.position.x;
+		return StandIn.s_components.OfType<AbstractBulletScript>()
+			.Where(b => (target == null || target(b)) && b.isActiveAndEnabled && !b.IsUse && Math.Abs(b.transform.position.x - x) > min && Math.Abs(b.transform.position.x - x) < max && b.transform.position.y < 2)
+			.OrderBy(b => Math.Abs(b.transform.position.x - x)).FirstOrDefault();
+	}
+
+	/// <summary>Plays frames, kicking toward whatever is about to reach the samurai, until done or the time is up.</summary>
+	protected static bool play(Func<bool> done, float seconds, bool kick = true, Func<AbstractBulletScript, bool> target = null)
+	{
+		float last_kick = -1;
+		for (int frame = 0; frame < seconds / StandIn.FRAME; frame++)
+		{
+			AbstractBulletScript near = nearest(1.2f, 2.8f, target);
+			if (kick && near != null && Time.time - last_kick > 0.3f)
+			{
+				CrossPlatformInputManager.SetButtonDown(near.transform.position.x < Build.Find("PlayerSamurai").transform.position.x ? "LBt" : "RBt");
+				last_kick = Time.time;
+			}
+			StandIn.Frame();
+			if (done())
+				return true;
+		}
+		return false;
 	}
 }
