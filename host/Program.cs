@@ -28,6 +28,7 @@ public static class Program
 		MenuScene.Register();
 		EndlessScene.Register();
 		StoryScene.Register();
+		FruitScene.Register();
 	}
 
 	public static int Main(string[] args)

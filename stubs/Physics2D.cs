@@ -34,6 +34,13 @@ namespace UnityEngine
 			velocity += force * ((mode == ForceMode2D.Impulse ? 1f : StandIn.FRAME) / mass);
 		}
 
+		/// <summary>A body taken out of the world with its object comes back at rest.</summary>
+		internal override void on_disable()
+		{
+			velocity = new Vector2(0, 0);
+			angularVelocity = 0;
+		}
+
 		/// <summary>Turns the body as one of unit inertia would, in degrees per second.</summary>
 		public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force)
 		{

@@ -94,7 +94,8 @@ public class EndlessTests : EndlessTest
 	{
 		// The count of caught rolls lives as long as the process, as in the game: this run starts it afresh.
 		typeof(RollsScript).GetField("m_static_achvemen_cath_5_roll", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0f);
-		open_shop("level_1");
+		open_shop("level_1", 5);
+		Tap(S + "PanelCat/ButtonBuy");
 		start_run();
 		string paid = null;
 		int caught = 0;
@@ -128,20 +129,26 @@ public class EndlessTests : EndlessTest
 		Assert.Equal("Game", state());
 	}
 
+	static bool carrying(Crow_2 crow)
+	{
+		return crow.transform.Find("RollСontainer").GetComponent<SpriteRenderer>().sprite != null;
+	}
+
 	[Fact]
 	public void Crows_take_rolls_away_and_pay_when_kicked_while_carrying()
 	{
-		open_shop("level_1", 5);
+		open_shop("level_1", 8);
 		Tap(S + "PanelCrow/ButtonBuy");
+		Tap(S + "PanelCat/ButtonBuy");
 		start_run();
 		bool took = false, paid = false;
 		Callback<Vector3, string> text = (pos, t) => paid |= StandIn.s_components.OfType<Crow_2>().Any(c => c.transform.position == pos);
 		Messenger<Vector3, string>.AddListener("TxG", text);
 		play(() =>
 		{
-			took |= StandIn.s_components.OfType<Crow_2>().Any(c => c.isActiveAndEnabled && c.transform.Find("RollСontainer").GetComponent<SpriteRenderer>().sprite != null);
+			took |= StandIn.s_components.OfType<Crow_2>().Any(c => c.isActiveAndEnabled && carrying(c));
 			return took && paid;
-		}, 300f, true, b => !(b is RollsScript));
+		}, 300f, true, b => !(b is RollsScript) && !(b is Crow_2 c && !carrying(c)), null, 3f);
 		Messenger<Vector3, string>.RemoveListener("TxG", text);
 		Assert.True(took, "no crow took a roll");
 		Assert.True(paid, "no crow paid");

@@ -85,12 +85,19 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>Plays frames, kicking toward whatever is about to reach the samurai, until done or the time is up.</summary>
-	protected static bool play(Func<bool> done, float seconds, bool kick = true, Func<AbstractBulletScript, bool> target = null)
+	protected static bool play(Func<bool> done, float seconds, bool kick = true, Func<AbstractBulletScript, bool> target = null, Func<AbstractBulletScript, bool> avoid = null, float reach = 2.4f)
 	{
 		float last_kick = -1;
 		for (int frame = 0; frame < seconds / StandIn.FRAME; frame++)
 		{
-			AbstractBulletScript near = nearest(1.2f, 2.8f, target);
+			AbstractBulletScript near = nearest(1.2f, reach, target);
+			// No kick while something to avoid is on that side: the kick could aim at it or the katana meet it.
+			if (near != null && avoid != null)
+			{
+				float x = Build.Find("PlayerSamurai").transform.position.x, side = Math.Sign(near.transform.position.x - x);
+				if (nearest(0f, 4.5f, b => avoid(b) && Math.Sign(b.transform.position.x - x) == side) != null)
+					near = null;
+			}
 			if (kick && near != null && Time.time - last_kick > 0.3f)
 			{
 				CrossPlatformInputManager.SetButtonDown(near.transform.position.x < Build.Find("PlayerSamurai").transform.position.x ? "LBt" : "RBt");
