@@ -16,12 +16,7 @@ public abstract class EndlessTest : GameTest
 	protected static void open_shop(string level = "level_5", int money = 0)
 	{
 		SaveLoadManager.SetInt(SaveLoadManager.Type.MONEY, money);
-		// The scripts seed the random generator from the clock when they wake and start; the seeds after them
-		// make the run the same every time.
-		StandIn.Load(level);
-		UnityEngine.Random.InitState(7);
-		StandIn.Frame();
-		UnityEngine.Random.InitState(7);
+		Load(level, 7);
 		Wait(2.1f);
 	}
 
@@ -164,8 +159,15 @@ public class EndlessTests : EndlessTest
 		bool paid = false, bat = false;
 		Callback<Vector3, string> text = (pos, t) => paid |= StandIn.s_components.OfType<FrogContainer>().Any(f => f.transform.position == pos);
 		Messenger<Vector3, string>.AddListener("TxG", text);
+		bool seeded = false;
 		play(() =>
 		{
+			// The frog seeds the random generator from the clock when it starts; seeding after it keeps the run the same.
+			if (!seeded && StandIn.s_components.OfType<Frog>().Any(f => f.m_started))
+			{
+				UnityEngine.Random.InitState(11);
+				seeded = true;
+			}
 			bat |= StandIn.s_components.OfType<BatFly>().Any(b => b.isActiveAndEnabled && Math.Abs(b.transform.position.x) < 5);
 			return paid && bat;
 		}, 300f, true, b => !(b is RollsScript));

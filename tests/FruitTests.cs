@@ -13,10 +13,7 @@ public abstract class FruitTest : GameTest
 	/// <summary>Loads the level with a fixed random sequence, waits for the prize panel and taps Play.</summary>
 	protected static void start_run()
 	{
-		StandIn.Load("Fruit_level_1");
-		UnityEngine.Random.InitState(3);
-		StandIn.Frame();
-		UnityEngine.Random.InitState(3);
+		Load("Fruit_level_1", 3);
 		Wait(3.1f);
 		Tap(C + "PanelPrize/ButtonPlay");
 		Wait(1.05f);

@@ -27,10 +27,14 @@ public abstract class GameTest : IDisposable
 		StandIn.Reset();
 	}
 
-	protected static void Load(string scene)
+	/// <summary>Loads a scene and runs its first frame. The scripts seed the random generator from the clock when
+	/// they wake and start; seeding after each keeps a test's run the same every time.</summary>
+	protected static void Load(string scene, int seed = 1)
 	{
 		StandIn.Load(scene);
+		UnityEngine.Random.InitState(seed);
 		StandIn.Frame();
+		UnityEngine.Random.InitState(seed);
 	}
 
 	protected static GameObject Find(string path)

@@ -31,10 +31,7 @@ public abstract class StoryTest : GameTest
 	/// <summary>Taps through the proverb and the frames until the curtain opens.</summary>
 	protected static void to_fight(string chapter, int frames)
 	{
-		StandIn.Load(chapter);
-		UnityEngine.Random.InitState(5);
-		StandIn.Frame();
-		UnityEngine.Random.InitState(5);
+		Load(chapter, 5);
 		Wait(1.2f);
 		for (int i = 0; i <= frames; i++)
 		{
