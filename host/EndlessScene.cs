@@ -32,6 +32,7 @@ public static class EndlessScene
 		Build.Button(canvas, "ButtonNewGame", "New game").onClick.AddListener(main.ClickNewGame);
 		Build.Button(canvas, "ButtonExit", "Exit").onClick.AddListener(main.ClickExit);
 		canvas.transform.Find("ButtonMoney").GetComponent<Button>().onClick.AddListener(main.buy_life_for_money);
+		Build.Button(canvas, "ButtonNext", "Next", typeof(ButtonNext)).onClick.AddListener(canvas.transform.Find("ButtonNext").GetComponent<ButtonNext>().next_level);
 
 		Build.Root("Ground");
 		Build.Box(Build.Find("Ground"), 40f, 2f, false);

@@ -62,11 +62,29 @@ public static class MenuScene
 		Build.Button(canvas, "ButtonTwitter", null, typeof(SocialButton)).GetComponent<SocialButton>().m_type = SocialButton.TYPE.TWITTER;
 		Build.Button(canvas, "ButtonVK", null, typeof(SocialButton)).GetComponent<SocialButton>().m_type = SocialButton.TYPE.VK;
 
+		build_decorations(canvas);
+
 		// Drawn last, over everything.
 		Build.Image(canvas, "ImageFadeLoadLevel", typeof(FadeImage));
 		Build.Image(canvas, "ImageFadeSettings", typeof(FadeImage));
 		Build.Image(canvas, "ImageFade", typeof(FadeImage));
 		root.AddComponent<menu2>();
+	}
+
+	/// <summary>The menu's living picture: smoke drifting by, sparkles on the map, stars, a glare on the title and a demo text.</summary>
+	static void build_decorations(GameObject canvas)
+	{
+		GameObject decorations = Build.Child(canvas, "Decorations");
+		Image smoke = Build.Image(decorations, "Smoke");
+		smoke.transform.localPosition = new Vector3(300, 200, 0);
+		smoke.rectTransform.sizeDelta = new Vector2(400, 100);
+		smoke.gameObject.AddComponent<Smoke>();
+		GameObject sparkles = Build.Image(decorations, "ImageSparkles").gameObject;
+		Build.Child(sparkles, "Sparkles", typeof(Animator), typeof(Sparkles));
+		Build.Image(decorations, "Star", typeof(Animator), typeof(TwinklingStar));
+		Build.Image(decorations, "Glare").transform.localPosition = new Vector3(-200, 300, 0);
+		decorations.transform.Find("Glare").gameObject.AddComponent<GlareText>();
+		Build.Text(decorations, "TextDemo", "Demo").gameObject.AddComponent<TextDemo>();
 	}
 
 	static void build_story_panel(GameObject canvas)
@@ -80,21 +98,24 @@ public static class MenuScene
 	static void build_endless_panel(GameObject canvas)
 	{
 		GameObject panel = Build.Child(canvas, "PanelEndlessMode");
+		for (int i = 1; i <= 5; i++)
+			act_tile<ButtonEndless>(panel, "BtAkt" + i, "Act " + i, i).GetComponent<Button>().interactable = false;
+		panel.AddComponent<PanelEndlessMode>();
+	}
+
+	/// <summary>The tile of act i (ButtonEndless here, ButtonLoadLevel in the older menu): act 1 open, the others locked at
+	/// 100, 200, 300, 500 coins; difficulty easy, easy, medium, medium, hard.</summary>
+	public static T act_tile<T>(GameObject parent, string name, string label, int i) where T : MonoBehaviour
+	{
 		Constants.Difficulty[] difficulty = { Constants.Difficulty.EASY, Constants.Difficulty.EASY, Constants.Difficulty.MEDIUM, Constants.Difficulty.MEDIUM, Constants.Difficulty.HARD };
 		int[] price = { 0, 100, 200, 300, 500 };
-		Sprite locked = StandIn.BlankSprite("lock");
-		for (int i = 1; i <= 5; i++)
-		{
-			Button button = Build.Button(panel, "BtAkt" + i, "Act " + i);
-			button.interactable = false;
-			ButtonEndless act = button.gameObject.AddComponent<ButtonEndless>();
-			act.m_type_level = SaveLoadManager.Type.ENDLESS_LEVEL_1 + (i - 1);
-			act.m_difficulty = difficulty[i - 1];
-			act.m_is_lock = i > 1;
-			act.m_buy_money = price[i - 1];
-			act.m_sprite_lock = locked;
-		}
-		panel.AddComponent<PanelEndlessMode>();
+		T tile = Build.Button(parent, name, label).gameObject.AddComponent<T>();
+		Build.Set(tile, "m_type_level", SaveLoadManager.Type.ENDLESS_LEVEL_1 + (i - 1));
+		Build.Set(tile, "m_difficulty", difficulty[i - 1]);
+		Build.Set(tile, "m_is_lock", i > 1);
+		Build.Set(tile, "m_buy_money", price[i - 1]);
+		Build.Set(tile, "m_sprite_lock", StandIn.BlankSprite("lock"));
+		return tile;
 	}
 
 	static void build_load_level_panel(GameObject canvas)

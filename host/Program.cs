@@ -29,6 +29,7 @@ public static class Program
 		EndlessScene.Register();
 		StoryScene.Register();
 		FruitScene.Register();
+		OldMenuScene.Register();
 	}
 
 	public static int Main(string[] args)

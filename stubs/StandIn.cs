@@ -317,6 +317,9 @@ namespace UnityEngine
 			if (!go.m_is_asset)
 				s_components.Add(c);
 			refresh_component(c);
+			// A text mesh is drawn by the renderer that Unity adds with it.
+			if (c is TextMesh && go.GetComponent<Renderer>() == null)
+				attach(go, new Renderer());
 		}
 
 		static void make_rect(GameObject go)
