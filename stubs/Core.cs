@@ -85,14 +85,12 @@ namespace UnityEngine
 
 	public class AsyncOperation : YieldInstruction
 	{
-		public bool isDone { get { return true; } }
 	}
 
+	/// <summary>A load that is done at once: the asset is there when it is asked for.</summary>
 	public class ResourceRequest : AsyncOperation
 	{
 		internal Object m_asset;
-
-		public Object asset { get { return m_asset; } }
 	}
 
 	/// <summary>Assets by path: those the host registers, then the files of the Resources/ folder.</summary>

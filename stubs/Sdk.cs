@@ -92,7 +92,6 @@ namespace AppodealAds.Unity.Api
 		static bool s_consent;
 		static IInterstitialAdListener s_interstitial;
 		static IRewardedVideoAdListener s_rewarded;
-		internal static readonly List<string> s_shown = new List<string>();
 
 		public static void initialize(string appKey, int adTypes, bool hasConsent)
 		{
@@ -116,7 +115,6 @@ namespace AppodealAds.Unity.Api
 			if (!isLoaded(adTypes))
 				return false;
 			string type = adTypes == INTERSTITIAL ? "interstitial" : adTypes == REWARDED_VIDEO ? "rewarded" : adTypes.ToString();
-			s_shown.Add(type);
 			StandIn.Log("ad: " + type);
 			if (adTypes == INTERSTITIAL && s_interstitial != null)
 			{
@@ -149,8 +147,6 @@ namespace AppodealAds.Unity.Api
 			s_rewarded = listener;
 		}
 
-		internal static bool consent { get { return s_consent; } }
-
 		internal static void clear()
 		{
 			fill = true;
@@ -158,7 +154,6 @@ namespace AppodealAds.Unity.Api
 			s_consent = false;
 			s_interstitial = null;
 			s_rewarded = null;
-			s_shown.Clear();
 		}
 	}
 }

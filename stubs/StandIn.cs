@@ -82,8 +82,6 @@ namespace UnityEngine
 			s_scenes[name] = build;
 		}
 
-		public static IEnumerable<string> Scenes { get { return s_scenes.Keys; } }
-
 		/// <summary>Loads a scene now, as a load requested by the game does at the end of a frame.</summary>
 		public static void Load(string name)
 		{

@@ -62,7 +62,7 @@ public class FruitTests : FruitTest
 		start_run();
 		Assert.True(play(() => score() >= 5, 120f, true, fruit, bomb));
 		Assert.Contains(StandIn.s_objects, o => o.name == "BulletChunkFruit(Clone)");
-		Assert.True(StandIn.Logged.Any(l => l == "audio: fruit1" || l == "audio: fruit_2"));
+		Assert.Contains(StandIn.Logged, l => l == "audio: fruit1" || l == "audio: fruit_2");
 
 		int before = score();
 		Assert.True(play(() => score() < before, 60f, false));
