@@ -60,9 +60,13 @@ namespace UnityEngine
 			return StandIn.instantiate(original, position, rotation);
 		}
 
+		/// <summary>Destroys a GameObject at the end of the frame; what the game destroys is always one.</summary>
 		public static void Destroy(Object obj)
 		{
-			StandIn.destroy_later(obj);
+			GameObject go = obj as GameObject;
+			if (go == null && !is_null(obj))
+				throw new NotSupportedException("the stand-in destroys GameObjects only, not " + obj.GetType().Name);
+			StandIn.destroy_later(go);
 		}
 
 		public static void DontDestroyOnLoad(Object target)
@@ -184,28 +188,16 @@ namespace UnityEngine
 				collect(child.m_gameObject, list);
 		}
 
+		/// <summary>The first active object of that name, roots in creation order, each searched depth first.</summary>
 		public static GameObject Find(string name)
 		{
 			foreach (GameObject go in StandIn.s_objects.ToArray())
-			{
-				if (go.transform.m_parent != null || go.m_destroyed)
-					continue;
-				if (!name.Contains("/"))
+				if (go.transform.m_parent == null && !go.m_destroyed)
 				{
 					GameObject found = find_active(go, name);
 					if (found != null)
 						return found;
-					continue;
 				}
-				string path = name.TrimStart('/');
-				int slash = path.IndexOf('/');
-				if (go.name == path.Substring(0, slash))
-				{
-					Transform t = go.transform.Find(path.Substring(slash + 1));
-					if (t != null && t.gameObject.activeInHierarchy)
-						return t.gameObject;
-				}
-			}
 			return null;
 		}
 

@@ -3,6 +3,7 @@
 // a layer collision matrix and overlap queries.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -163,16 +164,22 @@ namespace UnityEngine
 						rb.rotation += rb.angularVelocity * dt;
 				}
 			List<Collider2D> all = colliders();
-			push_out(all);
+			// The body of each collider, and its box once the ground has pushed the bodies out, are found once a step.
+			Rigidbody2D[] bodies = all.ConvertAll(c => c.body).ToArray();
+			push_out(all, bodies);
+			Vector2[] min = new Vector2[all.Count], max = new Vector2[all.Count];
+			bool[] solid = new bool[all.Count];
+			for (int i = 0; i < all.Count; i++)
+				solid[i] = all[i].box(out min[i], out max[i]);
 			List<KeyValuePair<Collider2D, Collider2D>> begun = new List<KeyValuePair<Collider2D, Collider2D>>();
 			HashSet<long> touching = new HashSet<long>();
 			for (int i = 0; i < all.Count; i++)
 				for (int j = i + 1; j < all.Count; j++)
 				{
 					Collider2D a = all[i], b = all[j];
-					if (ignored(a.gameObject.layer, b.gameObject.layer) || (a.body == null && b.body == null))
+					if (ignored(a.gameObject.layer, b.gameObject.layer) || (bodies[i] == null && bodies[j] == null))
 						continue;
-					if (!a.box(out Vector2 amin, out Vector2 amax) || !b.box(out Vector2 bmin, out Vector2 bmax) || !overlap(amin, amax, bmin, bmax))
+					if (!solid[i] || !solid[j] || !overlap(min[i], max[i], min[j], max[j]))
 						continue;
 					long key = Math.Min(a.m_id, b.m_id) * (long)int.MaxValue + Math.Max(a.m_id, b.m_id);
 					touching.Add(key);
@@ -206,16 +213,18 @@ namespace UnityEngine
 		}
 
 		/// <summary>A dynamic body's solid box inside a solid box with no body (the ground) is pushed out along the shallower axis.</summary>
-		static void push_out(List<Collider2D> all)
+		static void push_out(List<Collider2D> all, Rigidbody2D[] bodies)
 		{
-			foreach (Collider2D a in all)
+			for (int i = 0; i < all.Count; i++)
 			{
-				Rigidbody2D rb = a.body;
+				Collider2D a = all[i];
+				Rigidbody2D rb = bodies[i];
 				if (a.isTrigger || rb == null || rb.isKinematic)
 					continue;
-				foreach (Collider2D g in all)
+				for (int j = 0; j < all.Count; j++)
 				{
-					if (g.isTrigger || g.body != null || ignored(a.gameObject.layer, g.gameObject.layer))
+					Collider2D g = all[j];
+					if (g.isTrigger || bodies[j] != null || ignored(a.gameObject.layer, g.gameObject.layer))
 						continue;
 					if (!a.box(out Vector2 amin, out Vector2 amax) || !g.box(out Vector2 gmin, out Vector2 gmax) || !overlap(amin, amax, gmin, gmax))
 						continue;

@@ -22,9 +22,9 @@ namespace UnityEngine
 		internal static readonly List<GameObject> s_objects = new List<GameObject>();
 		internal static readonly List<Component> s_components = new List<Component>();
 		static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
-		static readonly List<Object> s_destroy = new List<Object>();
+		static readonly List<GameObject> s_destroy = new List<GameObject>();
 		static readonly Dictionary<string, Action> s_scenes = new Dictionary<string, Action>();
-		static readonly Dictionary<string, MethodInfo> s_methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string, int), MethodInfo> s_methods = new Dictionary<(Type, string, int), MethodInfo>();
 		static string s_pending_load;
 		static string s_prefs_file;
 		internal static string s_scene = "";
@@ -263,8 +263,7 @@ namespace UnityEngine
 
 		internal static MethodInfo find(Type type, string name, int argc)
 		{
-			string key = type.AssemblyQualifiedName + "/" + name + "/" + argc;
-			if (s_methods.TryGetValue(key, out MethodInfo found))
+			if (s_methods.TryGetValue((type, name, argc), out MethodInfo found))
 				return found;
 			for (Type t = type; found == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -273,7 +272,7 @@ namespace UnityEngine
 						found = m;
 						break;
 					}
-			s_methods[key] = found;
+			s_methods[(type, name, argc)] = found;
 			return found;
 		}
 
@@ -281,15 +280,18 @@ namespace UnityEngine
 		internal static object call(Component c, string name, params object[] args)
 		{
 			MethodInfo m = find(c.GetType(), name, args.Length);
-			if (m == null)
-				return null;
+			return m == null ? null : invoke(m, c, args);
+		}
+
+		static object invoke(MethodInfo m, Component c, object[] args)
+		{
 			try
 			{
 				return m.Invoke(c, args);
 			}
 			catch (TargetInvocationException e)
 			{
-				exception(e.InnerException, c.GetType().Name + "." + name);
+				exception(e.InnerException, c.GetType().Name + "." + m.Name);
 				return null;
 			}
 		}
@@ -297,9 +299,10 @@ namespace UnityEngine
 		/// <summary>Sends a message; one that returns an IEnumerator runs as a coroutine, as in Unity.</summary>
 		internal static bool send(Component c, string name, params object[] args)
 		{
-			if (find(c.GetType(), name, args.Length) == null)
+			MethodInfo m = find(c.GetType(), name, args.Length);
+			if (m == null)
 				return false;
-			if (call(c, name, args) is IEnumerator routine && c is MonoBehaviour mb)
+			if (invoke(m, c, args) is IEnumerator routine && c is MonoBehaviour mb)
 				start_coroutine(mb, routine, null);
 			return true;
 		}
@@ -343,19 +346,20 @@ namespace UnityEngine
 			if (s_hold > 0 || go.m_is_asset || go.m_destroyed)
 				return;
 			if (!post_order)
-				set_signal(go);
+				set_signal(go, go.activeInHierarchy);
 			foreach (Transform child in go.transform.m_children.ToArray())
 				refresh(child.m_gameObject, post_order);
 			if (post_order)
-				set_signal(go);
+				set_signal(go, go.activeInHierarchy);
 		}
 
-		static void set_signal(GameObject go)
+		/// <summary>Sends the object's components Awake and OnEnable when it becomes active, OnDisable when it stops
+		/// being active; the coroutines of an object that stops being active end.</summary>
+		static void set_signal(GameObject go, bool active)
 		{
 			if (go.m_destroyed)
 				return;
 			bool was = go.m_signaled;
-			bool active = go.activeInHierarchy;
 			go.m_signaled = active;
 			foreach (Component c in go.m_components.ToArray())
 			{
@@ -497,7 +501,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void destroy_later(Object obj)
+		internal static void destroy_later(GameObject obj)
 		{
 			if (!Object.is_null(obj) && !s_destroy.Contains(obj))
 				s_destroy.Add(obj);
@@ -507,32 +511,10 @@ namespace UnityEngine
 		{
 			while (s_destroy.Count > 0)
 			{
-				Object[] list = s_destroy.ToArray();
+				GameObject[] list = s_destroy.ToArray();
 				s_destroy.Clear();
-				foreach (Object obj in list)
-				{
-					if (obj is GameObject go)
-						destroy_now(go);
-					else if (obj is Component c && !c.m_destroyed)
-					{
-						c.m_destroyed = true;
-						if (c.m_on)
-						{
-							c.m_on = false;
-							c.on_disable();
-							if (c is MonoBehaviour)
-								send(c, "OnDisable");
-						}
-						if (c is MonoBehaviour mb)
-						{
-							mb.StopAllCoroutines();
-							if (c.m_awoken)
-								send(c, "OnDestroy");
-						}
-						c.m_gameObject.m_components.Remove(c);
-						s_components.Remove(c);
-					}
-				}
+				foreach (GameObject go in list)
+					destroy_now(go);
 			}
 		}
 
@@ -543,16 +525,7 @@ namespace UnityEngine
 			List<GameObject> tree = new List<GameObject>();
 			subtree(go, tree);
 			foreach (GameObject x in tree)
-				if (x.m_signaled)
-				{
-					x.m_signaled = false;
-					foreach (Component c in x.m_components.ToArray())
-					{
-						refresh_component(c);
-						if (c is MonoBehaviour mb)
-							mb.StopAllCoroutines();
-					}
-				}
+				set_signal(x, false);
 			foreach (GameObject x in tree)
 				foreach (Component c in x.m_components.ToArray())
 					if (c is MonoBehaviour && c.m_awoken && !c.m_destroyed)
