@@ -32,11 +32,10 @@ public static class EndlessScene
 		Build.Button(canvas, "ButtonNewGame", "New game").onClick.AddListener(main.ClickNewGame);
 		Build.Button(canvas, "ButtonExit", "Exit").onClick.AddListener(main.ClickExit);
 		canvas.transform.Find("ButtonMoney").GetComponent<Button>().onClick.AddListener(main.buy_life_for_money);
-		Build.Button(canvas, "ButtonNext", "Next", typeof(ButtonNext)).onClick.AddListener(canvas.transform.Find("ButtonNext").GetComponent<ButtonNext>().next_level);
+		Button next = Build.Button(canvas, "ButtonNext", "Next", typeof(ButtonNext));
+		next.onClick.AddListener(next.GetComponent<ButtonNext>().next_level);
 
-		Build.Root("Ground");
-		Build.Box(Build.Find("Ground"), 40f, 2f, false);
-		Build.Find("Ground").transform.position = new Vector3(0, -2.2f, 0);
+		Prefabs.Ground(40f);
 		Prefabs.Player(0, Player.ControlKick.ALL_KICK);
 		build_spawner(root, difficulty);
 		build_animals(root);

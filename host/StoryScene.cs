@@ -83,9 +83,7 @@ public static class StoryScene
 
 	static void ground_and_camera()
 	{
-		GameObject ground = Build.Root("Ground");
-		ground.transform.position = new Vector3(0, -2.2f, 0);
-		Build.Box(ground, 200f, 2f, false);
+		Prefabs.Ground(200f);
 		Build.Root("Main Camera", typeof(Camera)).tag = "MainCamera";
 	}
 
