@@ -11,7 +11,7 @@ using UnityStandardAssets.CrossPlatformInput;
 
 public static class Program
 {
-	/// <summary>Every scene the game loads; those without a builder yet load empty and say so.</summary>
+	/// <summary>Every scene the game loads; one that no script of the game belongs to loads empty and says so.</summary>
 	static readonly string[] s_scenes =
 	{
 		"menu_v2", "menu", "credits", "settings", "level_1", "level_2", "level_3", "level_4", "level_5",
@@ -23,7 +23,7 @@ public static class Program
 		foreach (string name in s_scenes)
 		{
 			string scene = name;
-			StandIn.AddScene(scene, () => StandIn.Log("scene " + scene + " has no builder yet: loaded empty"));
+			StandIn.AddScene(scene, () => StandIn.Log("scene " + scene + " holds no script of the game: loaded empty"));
 		}
 		MenuScene.Register();
 		EndlessScene.Register();

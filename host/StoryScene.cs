@@ -14,6 +14,7 @@ public static class StoryScene
 		StandIn.AddScene("StoryAkt3", () => build_chapter(typeof(StAkt3), 3));
 		StandIn.AddScene("StoryAkt4", () => build_chapter(typeof(StAkt4), 2));
 		StandIn.AddScene("akt1", build_akt1);
+		StandIn.AddScene("akt2", () => Build.Root("akt2", typeof(Akt2)));
 	}
 
 	static void build_chapter(System.Type act, int frames)

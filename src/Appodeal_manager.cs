@@ -77,13 +77,13 @@ public class Appodeal_manager : Singleton<Appodeal_manager>, IInterstitialAdList
 
     /// <summary>
     /// This also decrements the countdown, so calling it before tryShowInterstitialOrSkippableVideo
-    /// advances the schedule by one. It caps at 12 rather than 20 and never resets the countdown.
+    /// advances the schedule by one. It caps at 20 and never resets the countdown.
     /// </summary>
     public bool CheckInterstitialOrSkippableVideo() {
         if (m_is_ban_video) {
             return false;
         }
-        if (m_count_show_video >= 12) {
+        if (m_count_show_video >= 20) {
             return false;
         }
         m_time_show_video--;

@@ -27,10 +27,12 @@ public class MoneyImage : MonoBehaviour {
 
 	private void OnEnable() {
 		Messenger<int>.AddListener("BuyLevel", MoneyChanged);
+		Messenger<int>.AddListener("ShowMoney", MoneyAdded);
 	}
 
 	private void OnDisable() {
 		Messenger<int>.RemoveListener("BuyLevel", MoneyChanged);
+		Messenger<int>.RemoveListener("ShowMoney", MoneyAdded);
 	}
 
 	public void MoneyChanged(int m) {
@@ -43,6 +45,12 @@ public class MoneyImage : MonoBehaviour {
 		// The new balance is persisted immediately, so a purchase survives a quit.
 		SaveLoadManager.SetInt(SaveLoadManager.Type.MONEY, m_money);
 		SaveLoadManager.save_all();
+	}
+
+	// The chest's coins, which ChestManager saves itself.
+	private void MoneyAdded(int m) {
+		m_money += m;
+		UpdateMoney();
 	}
 
 	private void UpdateMoney() {

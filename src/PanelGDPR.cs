@@ -52,9 +52,9 @@ public class PanelGDPR : MonoBehaviour
 
         m_button_no.onClick.AddListener(() => {
             // result_gdpr = 1 marks that a choice was made. result_gdpr_sdk == 1 is later passed
-            // to Appodeal.initialize as true; No writes 1 and Yes writes 0.
+            // to Appodeal.initialize as true; No writes 0 and Yes writes 1.
             PlayerPrefs.SetInt("result_gdpr", 1);
-            PlayerPrefs.SetInt("result_gdpr_sdk", 1);
+            PlayerPrefs.SetInt("result_gdpr_sdk", 0);
             // Hides only when the panel is showing, so a stray click while it is hidden starts no
             // animation.
             if (m_panel.gameObject.activeSelf) {                
@@ -64,7 +64,7 @@ public class PanelGDPR : MonoBehaviour
 
         m_button_yes.onClick.AddListener(() => {
             PlayerPrefs.SetInt("result_gdpr", 1);
-            PlayerPrefs.SetInt("result_gdpr_sdk", 0);
+            PlayerPrefs.SetInt("result_gdpr_sdk", 1);
             if (m_panel.gameObject.activeSelf) {                
                 HidePanel();
             }

@@ -78,8 +78,7 @@ public class PanelGoVelmetorGames : MonoBehaviour
         c_start.a = 0f;
 
         Color c_end = m_img_fade.color;
-        // The show fade stops at half alpha, but HideFade starts from full alpha, so hiding jumps
-        // from 0.5 to 1 on its first frame.
+        // The show fade stops at half alpha, where HideFade starts.
         c_end.a = 0.5f;
 
         float ElapsedTime = 0.0f;
@@ -98,7 +97,7 @@ public class PanelGoVelmetorGames : MonoBehaviour
     {
         m_img_fade.enabled = true;
         Color c_start = m_img_fade.color;
-        c_start.a = 1f;
+        c_start.a = 0.5f;
 
         Color c_end = m_img_fade.color;
         c_end.a = 0f;

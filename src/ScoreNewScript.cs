@@ -32,9 +32,8 @@ public class ScoreNewScript : MonoBehaviour
 
 	void StartNewGame ()
 	{
-		// Only the total is reset. The text keeps showing the old value until the next SCORE
-		// event.
 		m_score = 0;
+		UpdateScore ();
 	}
 
 	void addScore (int value)

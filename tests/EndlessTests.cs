@@ -278,6 +278,12 @@ public class EndlessTests : EndlessTest
 		Wait(0.2f);
 		Assert.False(Find(C + "RedBlink").GetComponent<Image>().enabled);
 		Assert.True(play(() => state() == "GameOver", 60f, false));
+		Tap(C + "ButtonNewGame");
+		Wait(1.2f);
+		start_run();
+		Assert.Equal("0", TextOf(C + "TextScore"));
+		Assert.Equal("0", Find(C + "TextScoreNew").GetComponent<TMPro.TextMeshProUGUI>().text);
+		Assert.True(play(() => state() == "GameOver", 60f, false));
 		Tap(C + "ButtonExit");
 		Wait(1.1f);
 		PlayerPrefs.SetInt("result_gdpr", 1);
@@ -462,7 +468,7 @@ public class EndlessRuleTests : EndlessTest
 			Assert.False(ads.CheckInterstitialOrSkippableVideo());
 		Wait(25f);
 		int shown = 1;
-		for (int game = 0; game < 60; game++)
+		for (int game = 0; game < 100; game++)
 		{
 			if (ads.CheckInterstitialOrSkippableVideo())
 			{
@@ -471,6 +477,6 @@ public class EndlessRuleTests : EndlessTest
 				Wait(25f);
 			}
 		}
-		Assert.Equal(12, shown);
+		Assert.Equal(20, shown);
 	}
 }

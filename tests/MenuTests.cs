@@ -160,6 +160,7 @@ public class MenuTests : MenuTest
 		Wait(0.6f);
 		Assert.Equal(new Vector3(0, 0, 0), Find(C + "PanelGDPR/Panel").transform.localPosition);
 		Tap(C + "PanelGDPR/Panel/ButtonNo");
+		Assert.Equal(0, PlayerPrefs.GetInt("result_gdpr_sdk", -1));
 		Tap(S + "ButtonBack");
 		Wait(1.1f);
 		Assert.Equal(new Vector3(0, -1000, 0), Find(C + "PanelSettings").transform.localPosition);
@@ -199,7 +200,7 @@ public class MenuTests : MenuTest
 		Assert.Contains("url: https://www.appodeal.com/privacy-policy", StandIn.Logged);
 		Tap(G + "Panel/ButtonYES");
 		Assert.Equal(1, PlayerPrefs.GetInt("result_gdpr", 0));
-		Assert.Equal(0, PlayerPrefs.GetInt("result_gdpr_sdk", -1));
+		Assert.Equal(1, PlayerPrefs.GetInt("result_gdpr_sdk", -1));
 		Wait(0.6f);
 		Assert.False(Active(G + "Panel"));
 		Assert.False(Active(G + "Fade"));
@@ -210,18 +211,26 @@ public class MenuTests : MenuTest
 	}
 
 	[Fact]
-	public void The_chest_pays_coins_once_then_stays_shut_with_a_countdown()
+	public void The_chest_pays_coins_once_then_stays_shut_with_a_countdown_and_its_coins_can_be_spent()
 	{
-		SaveLoadManager.SetInt(SaveLoadManager.Type.MONEY, 10);
+		SaveLoadManager.SetInt(SaveLoadManager.Type.MONEY, 250);
 		open_menu();
 		Tap(C + "ButtonChest");
 		int money = SaveLoadManager.GetInt(SaveLoadManager.Type.MONEY);
-		Assert.InRange(money - 10, 15, 149);
-		Assert.Equal("+" + (money - 10), Find(C + "ButtonChest/TextRoll").GetComponent<TextMeshProUGUI>().text);
+		Assert.InRange(money - 250, 15, 149);
+		Assert.Equal("+" + (money - 250), Find(C + "ButtonChest/TextRoll").GetComponent<TextMeshProUGUI>().text);
 		Assert.Contains("audio: gong", StandIn.Logged);
 		Wait(0.1f);
 		Assert.False(CanTap(C + "ButtonChest"));
 		Assert.Matches("^0:00:(29|30)$", TextOf(C + "ButtonChest/TextTime"));
+
+		Tap(C + "ButtonEndless");
+		Wait(1.7f);
+		Tap(C + "PanelEndlessMode/BtAkt3");
+		Wait(1.1f);
+		Assert.Equal(money.ToString(), TextOf(C + "PanelLoadLevel/ImageMoney/Text"));
+		Tap(C + "PanelLoadLevel/ButtonBuyLevel");
+		Assert.Equal(money - 200, SaveLoadManager.GetInt(SaveLoadManager.Type.MONEY));
 	}
 
 	[Fact]
@@ -253,6 +262,8 @@ public class MenuTests : MenuTest
 		Assert.Equal(new Vector3(0, 0, 0), Find(C + "PanelGoKATbIKSTUDIOS/Panel").transform.localPosition);
 		Tap(V + "ButtonGoToVELMETOR");
 		Tap(V + "ButtonBack");
+		Wait(0.02f);
+		Assert.True(image(C + "PanelGoKATbIKSTUDIOS/Fade").color.a <= 0.5f);
 		Wait(0.6f);
 		Assert.False(Active(C + "PanelGoKATbIKSTUDIOS/Panel"));
 		Tap(C + "ButtonTwitter");

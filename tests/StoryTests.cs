@@ -174,6 +174,7 @@ public class StoryTests : StoryTest
 		Assert.Equal("Отлично самурай, я нанимаю тебя на работу.", TextOf("akt1/Dialogs/Canvas/Text"));
 		Wait(2.1f);
 		Assert.Equal("akt2", Scene());
+		Assert.NotNull(Find("akt2").GetComponent<Akt2>());
 	}
 
 	[Fact]
