@@ -26,7 +26,7 @@ public class Appodeal_manager : Singleton<Appodeal_manager>, IInterstitialAdList
     private bool m_is_ban_video = false;
 
     /// <summary>
-    /// Set when a rewarded video is shown. Update then waits m_left_cooldown_rvf before
+    /// Set when a rewarded video is finished. Update then waits m_left_cooldown_rvf before
     /// broadcasting the stored reward.
     /// </summary>
     private bool m_is_rvf = false;
@@ -151,8 +151,8 @@ public class Appodeal_manager : Singleton<Appodeal_manager>, IInterstitialAdList
     }
 
     /// <summary>
-    /// Sends RVF once the 0.5 s armed by onRewardedVideoShown has run out. It carries whatever
-    /// amount and name were last stored by a finished callback.
+    /// Sends RVF once the 0.5 s armed by onRewardedVideoShown has run out after a finished
+    /// callback. It carries the amount and name that callback stored.
     /// </summary>
     void Update() {
         if (m_is_rvf) {
@@ -220,7 +220,6 @@ public class Appodeal_manager : Singleton<Appodeal_manager>, IInterstitialAdList
 
     public void onRewardedVideoShown() {
         Debug.Log("Rewarded Video Show");
-        m_is_rvf = true;
         m_left_cooldown_rvf = 0.5f;
     }
 
@@ -228,6 +227,7 @@ public class Appodeal_manager : Singleton<Appodeal_manager>, IInterstitialAdList
         Debug.Log("!!!!!!!!!!!!!!!!Rewarded Video Reward: " + amount + " " + name);
         m_amount_rv = amount;
         m_name_rv = name;
+        m_is_rvf = true;
     }
     
     public void onRewardedVideoClosed() {
@@ -255,6 +255,7 @@ public class Appodeal_manager : Singleton<Appodeal_manager>, IInterstitialAdList
         // The cast truncates the fraction, e.g. 2.9 becomes 2.
         m_amount_rv = (int)amount;
         m_name_rv = name;
+        m_is_rvf = true;
     }
 
 

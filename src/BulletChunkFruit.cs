@@ -31,7 +31,7 @@ public class BulletChunkFruit : AbstractBulletChunk {
         m_direction = d;
         if (d == Constants.Direction.LEFT)
         {
-            transform.localScale  = new Vector3(-m_local_scale.x, m_local_scale.y, m_local_scale.z);                
+            transform.localScale  = new Vector3(m_local_scale.x, m_local_scale.y, m_local_scale.z);                
         }
         if (d == Constants.Direction.RIGHT)
         {

@@ -51,7 +51,7 @@ public class BulletShuriken : AbstractBulletScript
 		m_left_cooldown -= Time.deltaTime;
 
 		Color c1 = m_sprite_render.color;
-		c1.a = 1.0f;
+		if(!m_is_use) c1.a = 1.0f;
 		m_sprite_render.color = c1;
 
 	}
@@ -65,7 +65,7 @@ public class BulletShuriken : AbstractBulletScript
 		m_rb2d.angularVelocity = m_curr_rot;
 
 
-		if(m_left_cooldown <= 0.0f)
+		if(m_left_cooldown <= 0.0f && !m_is_use)
 		{
 			// Expiry fades the shuriken. Only destroy_bullet spawns chunks and particles.
 			destroy_bullet_2();

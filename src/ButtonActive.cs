@@ -47,7 +47,7 @@ public class ButtonActive : MonoBehaviour {
 	}
 
 	public void set_button_on(bool value) {
-		m_button.interactable = true;
+		m_button.interactable = value;
 	}
 
 	public void SetCallbac(CallBack callback) {

@@ -33,8 +33,8 @@ public class ButtonEndless : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The names returned here drive the per-scene score keys, and they are not the scenes that
-	/// load_level opens.
+	/// The names returned here drive the per-scene score keys and are the scenes that load_level
+	/// opens.
 	/// </summary>
 	public string get_name_scene() {
 		switch (m_type_level) {
@@ -66,7 +66,7 @@ public class ButtonEndless : MonoBehaviour {
 
 	public void load_level() {
 		if (m_type_level == SaveLoadManager.Type.ENDLESS_LEVEL_1) {
-			SceneManager.LoadScene("level_1");
+			SceneManager.LoadScene("level_5");
 		}
 		if (m_type_level == SaveLoadManager.Type.ENDLESS_LEVEL_2) {
 			SceneManager.LoadScene("level_2");
@@ -75,7 +75,7 @@ public class ButtonEndless : MonoBehaviour {
 			SceneManager.LoadScene("level_4");
 		}
 		if (m_type_level == SaveLoadManager.Type.ENDLESS_LEVEL_5) {
-			SceneManager.LoadScene("level_5");
+			SceneManager.LoadScene("level_1");
 		}
 		if (m_type_level == SaveLoadManager.Type.ENDLESS_LEVEL_3) {
 			SceneManager.LoadScene("level_3");

@@ -13,8 +13,7 @@ public class ConcreteWave : MonoBehaviour
     /// </summary>
     public List<GameObject>	m_weapons = new List<GameObject>();
     /// <summary>
-    /// Spawners read entry i-1 after weapon i, so entry 0 is used after both the first and the
-    /// second weapon.
+    /// Spawners read entry i after weapon i; a wave of one weapon waits a fixed 3 s instead.
     /// </summary>
     public List<float>		m_spawn_times = new List<float>();
 }

@@ -70,6 +70,7 @@ public class FrameStory : MonoBehaviour {
 	private IEnumerator ShowImage()
 	{
 		yield return new WaitForSeconds(0.5f);
+		m_image.enabled = true;
 		Color color_start = m_image.color;
 		color_start.a = 0f;
 		Color color_end = m_image.color;

@@ -25,7 +25,7 @@ public class GlareText : MonoBehaviour {
 
     void Start()
 	{
-		float timer = System.DateTime.UtcNow.Ticks;
+		long timer = System.DateTime.UtcNow.Ticks;
 		int seed = (int)timer;
 		Random.InitState (seed);
 	}

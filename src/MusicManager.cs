@@ -7,6 +7,7 @@ using UnityEngine;
 public class MusicManager : MonoBehaviour
 {
     private AudioSource m_music;
+    private Callback<bool> m_volume_off;
 
     private void Awake()
     {
@@ -27,7 +28,7 @@ public class MusicManager : MonoBehaviour
     void OnEnable()
     {
         Messenger<bool>.AddListener ("MusicOn", MusicOn);
-        Messenger<bool>.AddListener ("VolumeOff", delegate(bool v) {
+        Messenger<bool>.AddListener ("VolumeOff", m_volume_off = delegate(bool v) {
             // Guards against the lambda running after this component is destroyed, since Unity's
             // null check covers destroyed objects.
             if(this == null)
@@ -45,9 +46,7 @@ public class MusicManager : MonoBehaviour
     void OnDisable()
     {
         Messenger<bool>.RemoveListener ("MusicOn", MusicOn);
-        // This removes MusicOn, not the anonymous lambda added in OnEnable, so that lambda stays
-        // registered after disable.
-        Messenger<bool>.RemoveListener ("VolumeOff", MusicOn);
+        Messenger<bool>.RemoveListener ("VolumeOff", m_volume_off);
     }
 
     void MusicOn(bool value)

@@ -149,13 +149,13 @@ public class NetsukeManager : MonoBehaviour
         {
             return;
         }
-        // value is the free room. When fewer than 5 are free, value + 1 is taken off the grant.
-        // With a capacity of 10, a count of 7 and a grant of 5, it adds 5 − 3 − 1 = 1, giving 8.
+        // value is the free room. A grant larger than it is cut to it, so the charms fill up.
+        // With a capacity of 10, a count of 7 and a grant of 5, it adds 3, giving 10.
         int value = m_netskue_crow.get_max_slot() - m_netskue_crow.CountNetskue;
         int count_netskue = count;
-        if (value < 5)
+        if (value < count_netskue)
         {
-            count_netskue = count_netskue - value - 1;
+            count_netskue = value;
         }
         m_netskue_crow.CountNetskue += count_netskue;
         buy_crow_netskue();
@@ -457,12 +457,12 @@ public class NetsukeManager : MonoBehaviour
         }
 
         /// <summary>
-        /// This adds m_factor, not 1, per purchase.
+        /// This adds m_factor, not 1, per purchase, up to the capacity.
         /// </summary>
         private void buy_netskue()
         {
             Messenger<int>.Broadcast("moneyS", -m_cost);
-            CountNetskue += m_factor;
+            CountNetskue = Mathf.Min(CountNetskue + m_factor, get_max_slot());
             Messenger.Broadcast("UpdButtNetskue");
             if(OnBuyNetskue != null)
             {

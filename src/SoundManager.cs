@@ -231,11 +231,13 @@ public class SoundManager : Singleton<SoundManager> {
 	{
 		AudioSource source = m_musics_map[ key ];
 
-		// Asking for a track that is already playing leaves last and current unchanged.
-		if ( source.isPlaying ) // already playing.
+		// Asking for a track that is already playing leaves last and current unchanged, unless it
+		// is fading out: then it fades back in.
+		if ( source.isPlaying && source != last ) // already playing.
 			return;
 
-		last		= current;
+		// Asking again for the current track (stopped meanwhile) keeps the track that fades out.
+		last		= current != source ? current : last;
 		current 	= source;
 
 		// when switching from another track, start silent and fade in

@@ -19,7 +19,7 @@ public class Sparkles : MonoBehaviour
         m_image_parent = transform.parent.GetComponent<Image>();
     }
 
-    void Start ()
+    void OnEnable ()
     {
         StartCoroutine("PlayAnim");
     }

@@ -238,13 +238,11 @@ public class SpawnerBullet : MonoBehaviour
 				spawn_concrete_bullet(curr_cw.m_weapons[0]);
 				// get the spawn time.
 				yield return new WaitForSeconds(get_time_spawn(0, curr_cw));
-				// The delay after weapon i uses entry i-1, so weapon 1 waits as long as weapon 0
-				// did.
 				for( int i=1, icount=curr_cw.m_weapons.Count; i < icount; i++ )
 				{
 					spawn_concrete_bullet(curr_cw.m_weapons[i]);
 					// get the spawn time.
-					yield return new WaitForSeconds( get_time_spawn(i-1, curr_cw) );
+					yield return new WaitForSeconds( get_time_spawn(i, curr_cw) );
 				}
 			}
 		}

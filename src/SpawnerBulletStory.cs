@@ -185,7 +185,7 @@ public class SpawnerBulletStory : MonoBehaviour
 						count--;
 					spawn_concrete_bullet(curr_cw.m_weapons[i]);
 					// get the spawn time.
-					yield return new WaitForSeconds( get_time_spawn(i-1, curr_cw) );
+					yield return new WaitForSeconds( get_time_spawn(i, curr_cw) );
 				}
 			}
 		}

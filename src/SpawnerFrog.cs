@@ -43,7 +43,8 @@ public class SpawnerFrog : MonoBehaviour
 
     private void StartNewGame()
     {
-        // Each new game starts another spawn loop; loops from earlier games keep running too.
+        // Each new game replaces the spawn loop of the game before.
+        StopAllCoroutines();
         StartCoroutine(SpawnFrogCoroutine());
     }
 

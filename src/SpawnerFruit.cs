@@ -139,7 +139,7 @@ public class SpawnerFruit : MonoBehaviour {
 			while (series > 0) {
 				time_series = Random.Range(0.5f, 1f);
 				if (Random.Range(0, 100) < 100 - k) {
-					curr_bomb = m_bomb_list[Random.Range(0, 1)];
+					curr_bomb = m_bomb_list[Random.Range(0, 2)];
 				} else if (Random.Range(0, 100) < 100 - k) {
 					curr_bomb = m_bomb_list[Random.Range(2, 3)];
 				} else {

@@ -391,10 +391,11 @@ public class menu2 : MonoBehaviour
     /// <summary>
     /// Each button slides from 2000 units off screen to a fixed target. Story goes from x -2000 to
     /// -250, endless from x 2000 to 250, and fruit from y -2000 to -170. Clicks stay off until the
-    /// slide ends.
+    /// slide ends. A slide-out still running is stopped, so it cannot hide them afterwards.
     /// </summary>
     IEnumerator show_button_story_and_endless()
     {
+        StopCoroutine("hide_button_story_and_endless");
         float ElapsedTime = 0.0f;
         float TotalTime = 1.0f;
 

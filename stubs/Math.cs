@@ -210,6 +210,11 @@ namespace UnityEngine
 			return a + (b - a) * Clamp01(t);
 		}
 
+		public static int Min(int a, int b)
+		{
+			return a < b ? a : b;
+		}
+
 		internal static float Clamp01(float v)
 		{
 			return v < 0 ? 0 : v > 1 ? 1 : v;

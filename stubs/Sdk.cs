@@ -85,6 +85,8 @@ namespace AppodealAds.Unity.Api
 
 		/// <summary>Whether ads are filled: a test sets it false to see the game with no ad to show.</summary>
 		public static bool fill = true;
+		/// <summary>Whether a rewarded video is watched to its end: a test sets it false to close one early.</summary>
+		public static bool finish = true;
 		public static double rewardAmount = 1;
 		public static string rewardName = "reward";
 
@@ -124,8 +126,9 @@ namespace AppodealAds.Unity.Api
 			else if (adTypes == REWARDED_VIDEO && s_rewarded != null)
 			{
 				s_rewarded.onRewardedVideoShown();
-				s_rewarded.onRewardedVideoFinished(rewardAmount, rewardName);
-				s_rewarded.onRewardedVideoClosed(true);
+				if (finish)
+					s_rewarded.onRewardedVideoFinished(rewardAmount, rewardName);
+				s_rewarded.onRewardedVideoClosed(finish);
 			}
 			return true;
 		}
@@ -150,6 +153,7 @@ namespace AppodealAds.Unity.Api
 		internal static void clear()
 		{
 			fill = true;
+			finish = true;
 			s_types = 0;
 			s_consent = false;
 			s_interstitial = null;

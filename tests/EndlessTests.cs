@@ -366,13 +366,63 @@ public class EndlessRuleTests : EndlessTest
 		Tap(S + "PanelCrow/ButtonBuy");
 		Assert.Equal("20/20", TextOf(S + "PanelCrow/NetsukeCrow/TextCrowSlot"));
 		Assert.False(CanTap(S + "PanelCrow/ButtonBuy"));
+		// A crow that flies off leaves less room than a purchase brings, and a crow roll may bring more than the
+		// room: both fill the charms up.
+		Messenger.Broadcast("NetskueCrowLose");
+		Messenger.Broadcast("UpdButtNetskue");
+		Tap(S + "PanelCrow/ButtonBuy");
+		Assert.Equal("20/20", TextOf(S + "PanelCrow/NetsukeCrow/TextCrowSlot"));
+		for (int i = 0; i < 3; i++)
+			Messenger.Broadcast("NetskueCrowLose");
+		Messenger<int>.Broadcast("CROW_ADD", 10);
+		Assert.Equal("20/20", TextOf(S + "PanelCrow/NetsukeCrow/TextCrowSlot"));
 
 		Tap(S + "PanelFrog/ButtonAdd");
 		Assert.Equal("100", TextOf(S + "PanelParentBuySlot/PanelBuySlot/ButtonBuy/TextMoney"));
 		Tap(S + "PanelParentBuySlot/PanelBuySlot/ButtonBuy");
 		Assert.Equal(2, SaveLoadManager.GetInt(SaveLoadManager.Type.SLOT_FROG));
 		Assert.False(Active(S + "PanelFrog/ButtonAdd"));
-		Assert.Equal(824, money());
+		Assert.Equal(821, money());
+	}
+
+	[Fact]
+	public void Each_weapon_of_a_wave_waits_its_own_spawn_time()
+	{
+		open_shop("level_1");
+		Assert.Equal(new[] { 0.5f, 2.5f }, throw_gaps("Game", () => start_run()));
+	}
+
+	[Fact]
+	public void A_new_game_replaces_the_frog_spawning_of_the_game_before()
+	{
+		open_shop("level_1", 104);
+		Tap(S + "PanelFrog/ButtonAdd");
+		Tap(S + "PanelParentBuySlot/PanelBuySlot/ButtonBuy");
+		Tap(S + "PanelFrog/ButtonBuy");
+		Tap(S + "PanelFrog/ButtonBuy");
+		// As twenty new games in a row: one spawning goes on, which waits at least 3 s before each frog.
+		for (int i = 0; i < 20; i++)
+			Messenger.Broadcast("StartNewGame");
+		Transform frogs = Find("Game/SpawnerFrog/frogs").transform;
+		var spawned = new System.Collections.Generic.List<float>();
+		for (int frame = 0, last = 0; frame < 32f / StandIn.FRAME && spawned.Count < 2; frame++, last = frogs.childCount)
+		{
+			StandIn.Frame();
+			if (frogs.childCount > last)
+				spawned.Add(Time.time);
+		}
+		Assert.Equal(2, spawned.Count);
+		Assert.True(spawned[1] - spawned[0] >= 3f);
+	}
+
+	[Fact]
+	public void A_video_closed_before_its_end_pays_nothing()
+	{
+		open_shop();
+		AppodealAds.Unity.Api.Appodeal.finish = false;
+		Tap(S + "ButtonFree");
+		Wait(2.6f);
+		Assert.Equal(0, money());
 	}
 
 	[Fact]

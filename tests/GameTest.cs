@@ -76,6 +76,30 @@ public abstract class GameTest : IDisposable
 		return SceneManager.GetActiveScene().name;
 	}
 
+	/// <summary>Gives each wave of the first level two shurikens thrown 0.5 s then 2.5 s apart, starts the fight, and
+	/// returns the first two gaps between the throws into ROOT/BulletContainer, kicking them away meanwhile.</summary>
+	protected static float[] throw_gaps(string root, Action start)
+	{
+		foreach (ConcreteWave wave in Find(root + "/Waves/WaveLevel_1").GetComponentsInChildren<ConcreteWave>())
+		{
+			wave.m_weapons = new System.Collections.Generic.List<GameObject> { Prefabs.BulletShuriken, Prefabs.BulletShuriken };
+			wave.m_spawn_times = new System.Collections.Generic.List<float> { 0.5f, 2.5f };
+		}
+		start();
+		Transform container = Find(root + "/BulletContainer").transform;
+		var flying = new System.Collections.Generic.List<Transform>();
+		var times = new System.Collections.Generic.List<float>();
+		play(() =>
+		{
+			foreach (Transform child in container)
+				if (child.gameObject.activeSelf && !flying.Contains(child))
+					times.Add(Time.time);
+			flying = container.Cast<Transform>().Where(t => t.gameObject.activeSelf).ToList();
+			return times.Count == 3;
+		}, 10f);
+		return new[] { (float)Math.Round(times[1] - times[0], 1), (float)Math.Round(times[2] - times[1], 1) };
+	}
+
 	/// <summary>The nearest thing to kick whose distance from the samurai lies between min and max.</summary>
 	protected static AbstractBulletScript nearest(float min, float max, Func<AbstractBulletScript, bool> target = null)
 	{

@@ -74,6 +74,13 @@ public class MenuTests : MenuTest
 		Assert.True(CanTap(C + "ButtonStory"));
 		Assert.Equal(new Vector3(-250, 0, 0), Find(C + "ButtonStory").transform.localPosition);
 
+		// Back while the buttons are still sliding out brings them home all the same.
+		Tap(C + "ButtonStory");
+		Wait(0.7f);
+		Tap(C + "ButtonBack");
+		Wait(1.2f);
+		Assert.True(CanTap(C + "ButtonStory"));
+
 		Tap(C + "ButtonStory");
 		Wait(1.7f);
 		Tap(C + "PanelStoryMode/BtAkt2");
@@ -168,6 +175,8 @@ public class MenuTests : MenuTest
 
 		Tap(C + "ButtonSettings");
 		Wait(1.1f);
+		// Music that is switched off no longer fades when a scene loads.
+		Find("Music").SetActive(false);
 		Tap(S + "PanelText/ButtonOldMan");
 		Wait(1.1f);
 		Assert.Equal("settings", Scene());

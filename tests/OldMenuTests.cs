@@ -130,6 +130,13 @@ public class OldMenuTests : GameTest
 		Assert.NotEqual(new Vector3(0, 0, 0), sparkles.localPosition);
 		Assert.True(sparkles.GetComponent<Animator>().GetBool("Hop"));
 		Assert.True(Find(D + "Star").GetComponent<Animator>().GetBool("twink"));
+
+		// Switched off and on again, the sparkles go on hopping.
+		sparkles.gameObject.SetActive(false);
+		sparkles.gameObject.SetActive(true);
+		sparkles.localPosition = new Vector3(0, 0, 0);
+		Wait(50f);
+		Assert.NotEqual(new Vector3(0, 0, 0), sparkles.localPosition);
 	}
 
 	[Fact]
@@ -235,6 +242,21 @@ public class OldMenuRuleTests : GameTest
 		Load("menu");
 		Tap(C + "Levels/Level3");
 		Assert.Equal("Start", TextOf(C + "PanelSelectLevel/ButtonSelect/Text"));
+	}
+
+	[Fact]
+	public void Each_glare_that_starts_seeds_the_random_numbers_anew_from_the_clock()
+	{
+		float[] first = new float[2];
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject glare = new GameObject("Glare");
+			glare.AddComponent<Image>();
+			glare.AddComponent<GlareText>();
+			StandIn.Frame();
+			first[i] = UnityEngine.Random.value;
+		}
+		Assert.NotEqual(first[0], first[1]);
 	}
 
 	[Fact]

@@ -30,13 +30,8 @@ public class MessengerTests : GameTest
 	{
 		Messenger.Broadcast("test_nobody");
 		Messenger<Vector3, string>.Broadcast("test_nobody", new Vector3(1, 2), "x");
-		// MusicManager removes a handler from "VolumeOff" that it never added there.
-		GameObject music = new GameObject("Music");
-		music.AddComponent<AudioSource>();
-		music.AddComponent<MusicManager>();
-		Object.Destroy(music);
-		StandIn.Frame();
-		Assert.True(music == null);
+		Messenger<bool>.RemoveListener("test_nobody", v => { });
+		Messenger<bool>.Broadcast("test_nobody", true);
 	}
 
 	[Fact]
@@ -196,5 +191,25 @@ public class BulletTests : GameTest
 		GameObject left = SimplePool.Spawn(prefab, new Vector3(-3, 1, 0), Quaternion.identity);
 		left.GetComponent<AbstractBulletScript>().Direction = Constants.Direction.LEFT;
 		Assert.Equal(2f, left.transform.localScale.x);
+	}
+
+	[Fact]
+	public void A_shuriken_whose_time_runs_out_fades_away_once()
+	{
+		GameObject prefab = StandIn.Prefab(new GameObject("BulletShuriken"));
+		prefab.AddComponent<SpriteRenderer>();
+		prefab.AddComponent<Rigidbody2D>();
+		prefab.AddComponent<BulletShuriken>().m_TimeLeft = 0.1f;
+		GameObject bullet = SimplePool.Spawn(prefab, new Vector3(0, 0, 0), Quaternion.identity);
+		SpriteRenderer sprite = bullet.GetComponent<SpriteRenderer>();
+		float highest = 0;
+		for (float t = 0; t < 1.5f; t += StandIn.FRAME)
+		{
+			StandIn.Frame();
+			if (t > 0.4f && bullet.activeSelf)
+				highest = System.Math.Max(highest, sprite.color.a);
+		}
+		Assert.InRange(highest, 0.1f, 0.8f);
+		Assert.False(bullet.activeSelf);
 	}
 }

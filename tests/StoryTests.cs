@@ -247,6 +247,33 @@ public class StoryRuleTests : StoryTest
 	}
 
 	[Fact]
+	public void Each_weapon_of_a_story_wave_waits_its_own_spawn_time()
+	{
+		Load("StoryAkt2", 5);
+		Assert.Equal(new[] { 0.5f, 2.5f }, throw_gaps("Story", () =>
+		{
+			Wait(1.2f);
+			for (int i = 0; i <= 2; i++)
+			{
+				press();
+				Wait(1.6f);
+			}
+		}));
+	}
+
+	[Fact]
+	public void The_chapter_music_that_an_endless_level_stopped_plays_again_at_full_volume()
+	{
+		Load("StoryAkt2");
+		Load("level_1");
+		Load("StoryAkt2");
+		Wait(2f);
+		AudioSource music = Find("SoundManager/Music: 20110723yuusuzumi").GetComponent<AudioSource>();
+		Assert.True(music.isPlaying);
+		Assert.InRange(music.volume, 0.9f, 1f);
+	}
+
+	[Fact]
 	public void In_the_one_side_fights_either_button_kicks_the_fights_side()
 	{
 		to_fight("StoryAkt1", 3);
