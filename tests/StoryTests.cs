@@ -28,10 +28,16 @@ public abstract class StoryTest : GameTest
 		return Find("PlayerSamurai").GetComponent<Player>();
 	}
 
-	/// <summary>Taps through the proverb and the frames until the curtain opens.</summary>
+	/// <summary>Loads the chapter and taps through the proverb and the frames until the curtain opens.</summary>
 	protected static void to_fight(string chapter, int frames)
 	{
 		Load(chapter, 5);
+		through_frames(frames);
+	}
+
+	/// <summary>Taps through the loaded chapter's proverb and frames.</summary>
+	protected static void through_frames(int frames)
+	{
 		Wait(1.2f);
 		for (int i = 0; i <= frames; i++)
 		{
@@ -250,15 +256,7 @@ public class StoryRuleTests : StoryTest
 	public void Each_weapon_of_a_story_wave_waits_its_own_spawn_time()
 	{
 		Load("StoryAkt2", 5);
-		Assert.Equal(new[] { 0.5f, 2.5f }, throw_gaps("Story", () =>
-		{
-			Wait(1.2f);
-			for (int i = 0; i <= 2; i++)
-			{
-				press();
-				Wait(1.6f);
-			}
-		}));
+		Assert.Equal(new[] { 0.5f, 2.5f }, throw_gaps("Story", () => through_frames(2)));
 	}
 
 	[Fact]
