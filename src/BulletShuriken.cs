@@ -85,9 +85,9 @@ public class BulletShuriken : AbstractBulletScript
 		{
 			GameObject chunk = SimplePool.Spawn(m_chunk, transform.position, transform.rotation);
 			
-			AbstractBulletChunk abc = chunk.GetComponent<AbstractBulletChunk>();
+			AbstractBulletChunk chunk_script = chunk.GetComponent<AbstractBulletChunk>();
 			
-			abc.set_direction(m_curr_direction);
+			chunk_script.set_direction(m_curr_direction);
 			
 		}
 		

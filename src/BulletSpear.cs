@@ -107,9 +107,9 @@ public class BulletSpear : AbstractBulletScript
 		{
 			GameObject chunk = SimplePool.Spawn(m_chunk, transform.position, transform.rotation);
 			
-			AbstractBulletChunk abc = chunk.GetComponent<AbstractBulletChunk>();
+			AbstractBulletChunk chunk_script = chunk.GetComponent<AbstractBulletChunk>();
 			
-			abc.set_direction(m_curr_direction);
+			chunk_script.set_direction(m_curr_direction);
 			
 		}
 		

@@ -50,7 +50,7 @@ public class ButtonActive : MonoBehaviour {
 		m_button.interactable = value;
 	}
 
-	public void SetCallbac(CallBack callback) {
+	public void SetCallback(CallBack callback) {
 		m_callback = callback;
 	}
 

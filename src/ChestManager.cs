@@ -20,7 +20,7 @@ public class ChestManager : MonoBehaviour {
     void Awake () {
         m_button_chest = GetComponent<Button>();
         m_text_time = transform.Find("TextTime").GetComponent<Text>();
-        m_button_chest.onClick.AddListener(AchievementClick);
+        m_button_chest.onClick.AddListener(ChestClick);
         m_image = GetComponent<Image>();
         m_image.enabled = false;
         m_text_time.enabled = false;
@@ -31,7 +31,7 @@ public class ChestManager : MonoBehaviour {
 	void Start () {
         // A missing key yields 0, which makes the chest ready on first launch.
         lastChestOpen = ulong.Parse(PlayerPrefs.GetString("LastChestOpen", "0"));
-        if(!IsAchievementReady())
+        if(!IsChestReady())
         {
             m_button_chest.interactable = false;
             Color32 color = m_text_time.color;
@@ -47,7 +47,7 @@ public class ChestManager : MonoBehaviour {
         // Only the locked state updates, so the countdown runs only while the button is disabled.
         if (!m_button_chest.IsInteractable())
         {
-            if (IsAchievementReady())
+            if (IsChestReady())
             {
                 m_button_chest.interactable = true;
                 Color32 color = m_text_time.color;
@@ -74,7 +74,7 @@ public class ChestManager : MonoBehaviour {
         }
 	}
 
-    private bool IsAchievementReady()
+    private bool IsChestReady()
     {
         ulong elapsedTicks = (ulong)System.DateTime.Now.Ticks - lastChestOpen;
         ulong elapsed = (elapsedTicks / System.TimeSpan.TicksPerMillisecond);
@@ -87,7 +87,7 @@ public class ChestManager : MonoBehaviour {
         return false;
     }
 
-    public void AchievementClick()
+    public void ChestClick()
     {
         int value = 0;
 

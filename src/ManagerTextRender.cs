@@ -75,21 +75,21 @@ public class ManagerTextRender : MonoBehaviour {
 	/// its own hide script.
 	/// </summary>
 	public void add_normal_text(Vector3 pos, string text){
-		set_pos_y(ref pos);
+		set_pos_x(ref pos);
 		GameObject t_obj = SimplePool.Spawn(m_text.gameObject, pos, this.transform.rotation);
 		Text t_text = t_obj.transform.GetComponent<Text>();
 		t_text.text = text;
 		t_text.color = Color.white;
 	}
 	public void add_red_text(Vector3 pos, string text){
-		set_pos_y(ref pos);
+		set_pos_x(ref pos);
 		GameObject t_obj = SimplePool.Spawn(m_text.gameObject, pos, this.transform.rotation);
 		Text t_text = t_obj.transform.GetComponent<Text>();
 		t_text.text = text;
 		t_text.color = Color.red;
 	}
 	public void add_green_text(Vector3 pos, string text){
-		set_pos_y(ref pos);
+		set_pos_x(ref pos);
 		GameObject t_obj = SimplePool.Spawn(m_text.gameObject, pos, this.transform.rotation);
 		Text t_text = t_obj.transform.GetComponent<Text>();
 		t_text.text = text;
@@ -98,7 +98,7 @@ public class ManagerTextRender : MonoBehaviour {
 	}
 
 	public void add_gold_text(Vector3 pos, string text){
-		set_pos_y(ref pos);
+		set_pos_x(ref pos);
 		GameObject t_obj = SimplePool.Spawn(m_text.gameObject, pos, this.transform.rotation);
 		Text t_text = t_obj.transform.GetComponent<Text>();
 		t_text.text = text;
@@ -121,10 +121,9 @@ public class ManagerTextRender : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Despite the name, this shifts x, not y. Random.Range with ints excludes the max, so it picks
-	/// -3..2, giving offsets of -0.6 to 0.4.
+	/// Random.Range with ints excludes the max, so it picks -3..2, giving offsets of -0.6 to 0.4.
 	/// </summary>
-	private void set_pos_y(ref Vector3 pos){
+	private void set_pos_x(ref Vector3 pos){
 		pos.x += Random.Range(-3,3)/5.0f;
 	}
 }

@@ -129,13 +129,13 @@ public class PanelLoadLevel : MonoBehaviour
 
         // Keys are the stat type name plus the scene name, so each level keeps its own records; a
         // missing key shows 0.
-        string prefs = m_button_endless.get_name_scene();
+        string scene_name = m_button_endless.get_name_scene();
         m_text_max_score.text = "0";
         m_text_max_level.text = "0";
-        if (SaveLoadManager.HasKey (SaveLoadManager.Type.MAX_SCORE.ToString () + prefs))
-            m_text_max_score.text = SaveLoadManager.GetInt (SaveLoadManager.Type.MAX_SCORE.ToString () + prefs).ToString ();
-        if (SaveLoadManager.HasKey (SaveLoadManager.Type.MAX_LEVEL.ToString () + prefs))
-            m_text_max_level.text = SaveLoadManager.GetInt (SaveLoadManager.Type.MAX_LEVEL.ToString () + prefs).ToString ();
+        if (SaveLoadManager.HasKey (SaveLoadManager.Type.MAX_SCORE.ToString () + scene_name))
+            m_text_max_score.text = SaveLoadManager.GetInt (SaveLoadManager.Type.MAX_SCORE.ToString () + scene_name).ToString ();
+        if (SaveLoadManager.HasKey (SaveLoadManager.Type.MAX_LEVEL.ToString () + scene_name))
+            m_text_max_level.text = SaveLoadManager.GetInt (SaveLoadManager.Type.MAX_LEVEL.ToString () + scene_name).ToString ();
 
         // Separate ifs, not else-if: a difficulty outside these three leaves the previous text and
         // color in place.
@@ -189,8 +189,8 @@ public class PanelLoadLevel : MonoBehaviour
             m_text_difficulty_level.color = new Color (0.9411765f, 0.2901961f, 0.2901961f);
         }
 
-		if (SaveLoadManager.HasKey (SaveLoadManager.Type.BATH_TOKEN.ToString () + prefs)) {
-			int i = SaveLoadManager.GetInt (SaveLoadManager.Type.BATH_TOKEN.ToString () + prefs);
+		if (SaveLoadManager.HasKey (SaveLoadManager.Type.BATH_TOKEN.ToString () + scene_name)) {
+			int i = SaveLoadManager.GetInt (SaveLoadManager.Type.BATH_TOKEN.ToString () + scene_name);
 			m_bath_token_manager.set_token (i);
 		} else {
 			// With no saved tokens the manager is reset to 0 so a value from the previously shown

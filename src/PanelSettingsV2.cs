@@ -20,11 +20,7 @@ public class PanelSettingsV2 : MonoBehaviour
     public static event PressButtonBack OnPressButtonBack;
     public static event PressButtonOldMan OnPressButtonOldMan;
     public static event PressButtonCredits OnPressButtonCredits;
-    /// <summary>
-    /// Declared with the credits delegate type; both take no arguments, so the handlers are
-    /// interchangeable.
-    /// </summary>
-    public static event PressButtonCredits OnPressButtonGDPR;
+    public static event PressButtonGDPR OnPressButtonGDPR;
 	private Button m_button_back;
 	private Toggle m_toggle_sound;
     private Toggle m_toggle_music;

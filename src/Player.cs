@@ -78,19 +78,19 @@ public class Player : MonoBehaviour {
 			m_particle_blod = particle_blod;
 		}
 		// Blocks are sorted by type, so a NONE block lands in neither list.
-		var aa = transform.Find("Animator").Find("Blocks").GetComponentsInChildren<BlockScript>();
-		foreach(var a in aa) {
-			switch(a.m_type) {
+		var blocks = transform.Find("Animator").Find("Blocks").GetComponentsInChildren<BlockScript>();
+		foreach(var block in blocks) {
+			switch(block.m_type) {
 				case BlockScript.TYPE.LEFT_UP:
 				case BlockScript.TYPE.LEFT:
 				case BlockScript.TYPE.LEFT_DOWN:
-				m_left_blocks.Add(a);
+				m_left_blocks.Add(block);
 				break;
 
 				case BlockScript.TYPE.RIGHT_UP:
 				case BlockScript.TYPE.RIGTH:
 				case BlockScript.TYPE.RIGHT_DOWN:
-				m_right_blocks.Add(a);
+				m_right_blocks.Add(block);
 				break;
 			}
 		}
@@ -151,8 +151,8 @@ public class Player : MonoBehaviour {
 				return;
 			}
 			if(m_particle_blod != null) {
-				float offset_offset = Random.Range(-0.2f, 0.2f);
-				var pos = new Vector3(transform.position.x, transform.position.y + offset_offset, transform.position.z);
+				float offset_y = Random.Range(-0.2f, 0.2f);
+				var pos = new Vector3(transform.position.x, transform.position.y + offset_y, transform.position.z);
 				float angle = -90f;
 				// Blood sprays away from the bullet: 90 degrees when the bullet is left of the
 				// player, otherwise -90.
@@ -311,19 +311,19 @@ public class Player : MonoBehaviour {
 		if(res_col != null) {
 			AbstractBulletScript b = res_col.gameObject.GetComponent<AbstractBulletScript>();
 			BlockScript.TYPE res_type = BlockScript.TYPE.NONE;
-			// These hold heights. Within 0.33 of the player's y gives a straight kick, lower gives
+			// Within 0.33 of the player's y gives a straight kick, lower gives
 			// down, higher gives up. For example, player at y 0 and bullet at 0.4 gives UP.
-			float px = b.get_position().y;
-			float player_x = transform.position.y;
+			float bullet_y = b.get_position().y;
+			float player_y = transform.position.y;
 
 		
-			if(px < (player_x - 0.33f) ) {
+			if(bullet_y < (player_y - 0.33f) ) {
 				if(is_left_kick) {
 					res_type = BlockScript.TYPE.LEFT_DOWN;
 				} else {
 					res_type = BlockScript.TYPE.RIGHT_DOWN;
 				}
-			} else if(px < (player_x + 0.33f) ) {
+			} else if(bullet_y < (player_y + 0.33f) ) {
 				if(is_left_kick) {
 					res_type = BlockScript.TYPE.LEFT;
 				} else {

@@ -135,7 +135,7 @@ public class menu2 : MonoBehaviour
         m_button_endless.gameObject.SetActive (false);
         m_button_fruit.gameObject.SetActive (false);
 
-        m_button_settings.SetCallbac (() => {
+        m_button_settings.SetCallback (() => {
             unity_analytics.Instance.CustomEvent(unity_analytics.EventName.BtSettings);
             m_fade_image_settings.SetFade(true);
             m_panel_settings.ShowPanel();
@@ -143,12 +143,12 @@ public class menu2 : MonoBehaviour
         // Achievements and leaderboards are clickable only if authentication had already succeeded
         // when Start ran. This is not re-checked later.
         m_button_achivement.set_interactable (GPS_manager.Instance.IsSuccessAuthenticate);
-        m_button_achivement.SetCallbac (() => {
+        m_button_achivement.SetCallback (() => {
             unity_analytics.Instance.CustomEvent(unity_analytics.EventName.BtAchivement);
             GPS_manager.Instance.ShowAchievement();
         });
         m_button_score.set_interactable (GPS_manager.Instance.IsSuccessAuthenticate);
-        m_button_score.SetCallbac (() => {
+        m_button_score.SetCallback (() => {
             unity_analytics.Instance.CustomEvent(unity_analytics.EventName.BtScore);
             GPS_manager.Instance.ShowLeaderboard();
         });
@@ -364,7 +364,7 @@ public class menu2 : MonoBehaviour
 
         // The back button's callback is set each time a panel opens. Back then closes whichever
         // panel set it most recently.
-        m_button_back.SetCallbac (() => {
+        m_button_back.SetCallback (() => {
             m_button_back.Hide();
             m_panel_story_mode.hide_button();
             StartCoroutine("show_button_story_and_endless");
@@ -382,7 +382,7 @@ public class menu2 : MonoBehaviour
         m_panel_endless_mode.show_button();
         m_button_back.Show();
 
-        m_button_back.SetCallbac (() => {
+        m_button_back.SetCallback (() => {
             m_button_back.Hide();
             m_panel_endless_mode.hide_button();
             StartCoroutine("show_button_story_and_endless");
