@@ -99,9 +99,9 @@ public class BulletChunkFruit : AbstractBulletChunk {
 			if (i == 1) {
 				// Integer Random.Range excludes its max: child 1 gets torque 0..9, the others
 				// -10..-1.
-				m_arr_rb2d [i].AddTorque ((float)UnityEngine.Random.Range (0, 10));
+				m_arr_rb2d [i].AddTorque (UnityEngine.Random.Range (0, 10));
 			} else {
-				m_arr_rb2d [i].AddTorque ((float)UnityEngine.Random.Range (-10, 0));
+				m_arr_rb2d [i].AddTorque (UnityEngine.Random.Range (-10, 0));
 			}
 		}
 

@@ -103,9 +103,9 @@ public class BulletChunkShuriken : AbstractBulletChunk
 			float direction = 1.0f;
 			if(m_direction == Constants.Direction.LEFT) direction = -1.0f;
 
-			m_arr_rb2d[0].AddForce(new Vector2(direction, Random.Range(0.5f, 1.0f)) * (float)Random.Range(200, 300));
+			m_arr_rb2d[0].AddForce(new Vector2(direction, Random.Range(0.5f, 1.0f)) * Random.Range(200, 300));
 			m_arr_rb2d[0].AddTorque(Random.Range(-2, 2));
-			m_arr_rb2d[1].AddForce(new Vector2(direction, Random.Range(0.5f, -1.0f)) * (float)Random.Range(200, 300));
+			m_arr_rb2d[1].AddForce(new Vector2(direction, Random.Range(0.5f, -1.0f)) * Random.Range(200, 300));
 			m_arr_rb2d[1].AddTorque(Random.Range(-2, 2));
 
 		}

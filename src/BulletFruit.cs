@@ -118,7 +118,7 @@ public class BulletFruit : AbstractBulletScript {
             chunk_script.set_direction(m_curr_direction);
         }
         if (m_particle_system) {
-            GameObject particle_system = SimplePool.Spawn(m_particle_system.gameObject, transform.position, m_particle_system.gameObject.transform.rotation);
+            SimplePool.Spawn(m_particle_system.gameObject, transform.position, m_particle_system.gameObject.transform.rotation);
         }
         if (m_type_bullet == Constants.TypeBullet.BOMB) {
             Messenger.Broadcast("BOOM");

@@ -115,7 +115,7 @@ public class BulletSpear : AbstractBulletScript
 		
 		if (m_particle_system)
 		{
-			GameObject obj_particle = SimplePool.Spawn(m_particle_system.gameObject, transform.position, m_particle_system.gameObject.transform.rotation);
+			SimplePool.Spawn(m_particle_system.gameObject, transform.position, m_particle_system.gameObject.transform.rotation);
 		}
 		
 	}

@@ -44,8 +44,7 @@ public class CameraMove : MonoBehaviour {
 		Vector3 fixedTarget = m_target.position;
 		// The blend t is speed times dt; at 5 and 0.02 s each frame closes 10% of the gap, so the
 		// camera slows as it nears the target.
-		Vector3 tp = Vector3.Lerp(transform.position, fixedTarget, m_move_speed * deltaTime);
-		transform.position = tp;
+		transform.position = Vector3.Lerp(transform.position, fixedTarget, m_move_speed * deltaTime);
 	}
 
 	public virtual void SetTarget(Transform newTransform)

@@ -61,8 +61,7 @@ public class FrameStory : MonoBehaviour {
 		{
 			// The step is 0.3 times dt each frame, so movement slows near the end; it stops within
 			// 0.2 units.
-			Vector3 p = Vector3.Lerp(transform.position,  m_target_position, 0.3f * Time.deltaTime);
-			transform.position = p;
+			transform.position = Vector3.Lerp(transform.position,  m_target_position, 0.3f * Time.deltaTime);
 			yield return null;
 		}
 	}

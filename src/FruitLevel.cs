@@ -47,7 +47,7 @@ public class FruitLevel : MonoBehaviour {
     void OnEnable() {
         // Subscribed here and removed in OnDisable so that re-enabling does not add duplicate
         // listeners.
-        Messenger<int>.AddListener("SCORE", addScore); ;
+        Messenger<int>.AddListener("SCORE", addScore);
         Messenger.AddListener("StartNewGame", StartNewGame);
         Messenger<bool>.AddListener("is_death_player", PlayerIsDeath);
         Messenger.AddListener("BOOM", bomb_is_boom);

@@ -17,7 +17,7 @@ public class MaxScore : MonoBehaviour {
     }
 
     void OnEnable() {
-        Messenger<int>.AddListener("SCORE", addScore); ;
+        Messenger<int>.AddListener("SCORE", addScore);
         Messenger.AddListener("StartNewGame", StartNewGame);
     }
 

@@ -84,7 +84,7 @@ public class OneSpawnBullet : MonoBehaviour
         yield return new WaitForSeconds(2);
 		
 		// hoe first
-		GameObject	hoe_bullet = Instantiate ( m_bullet_list[0], transform.position, transform.rotation ) as GameObject;
+		GameObject	hoe_bullet = Instantiate ( m_bullet_list[0], transform.position, transform.rotation );
 		hoe_bullet.transform.parent = transform;
 		set_direction(hoe_bullet);
 		// Wait for it to destroy itself 

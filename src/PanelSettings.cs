@@ -41,7 +41,7 @@ public class PanelSettings : MonoBehaviour
 		// Any stored value of 1 or more counts as on. A missing key is saved as on, and the toggle
 		// keeps its scene value.
 		if(SaveLoadManager.HasKey(SaveLoadManager.Type.MUSIC_ON))
-			m_toggle_music.isOn = SaveLoadManager.GetInt(SaveLoadManager.Type.MUSIC_ON) >= 1 ? true : false;
+			m_toggle_music.isOn = SaveLoadManager.GetInt(SaveLoadManager.Type.MUSIC_ON) >= 1;
 		else
 		{
 			SaveLoadManager.SetInt (SaveLoadManager.Type.MUSIC_ON, 1);
@@ -49,7 +49,7 @@ public class PanelSettings : MonoBehaviour
 		}
 
 		if(SaveLoadManager.HasKey(SaveLoadManager.Type.SOUND_ON))
-			m_toggle_sound.isOn = SaveLoadManager.GetInt(SaveLoadManager.Type.SOUND_ON) >= 1 ? true : false;
+			m_toggle_sound.isOn = SaveLoadManager.GetInt(SaveLoadManager.Type.SOUND_ON) >= 1;
 		else
 		{
 			SaveLoadManager.SetInt (SaveLoadManager.Type.SOUND_ON, 1);

@@ -160,7 +160,7 @@ public class Player : MonoBehaviour {
 				if(vec.x > 0) {
 					angle = 90f;
 				}
-				var particle = SimplePool.Spawn(m_particle_blod, pos, Quaternion.Euler(-45f, angle, 0));
+				SimplePool.Spawn(m_particle_blod, pos, Quaternion.Euler(-45f, angle, 0));
 			}
 
 		}

@@ -169,7 +169,7 @@ public class SpawnerBullet : MonoBehaviour
         }
 
         // The integer Range(0,100) gives 0 to 99, so the check works in steps of 1%.
-        float	random_num = (float) UnityEngine.Random.Range(0, 100);
+        float	random_num = UnityEngine.Random.Range(0, 100);
 
         if((random_num/100f) < probability)
         {

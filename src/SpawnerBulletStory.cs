@@ -90,7 +90,7 @@ public class SpawnerBulletStory : MonoBehaviour
             probability = 0.35f;
         }
 
-        float	random_num = (float) UnityEngine.Random.Range(0, 100);
+        float	random_num = UnityEngine.Random.Range(0, 100);
 
         if((random_num/100f) < probability)
         {

@@ -29,8 +29,7 @@ public class TextHide : MonoBehaviour {
 		if(m_is_hide){
 			// Lerping by a fixed fraction of the remaining gap slows the motion near the end. The
 			// 0.1 cutoff ends the drift before it crawls forever.
-			Vector3 t_pos = Vector3.Lerp(transform.position,m_begin_pos,m_move_speed * Time.deltaTime);
-			transform.position = t_pos;
+			transform.position = Vector3.Lerp(transform.position,m_begin_pos,m_move_speed * Time.deltaTime);
 			if(Vector3.Distance(transform.position,m_begin_pos)<0.1){
 				destroy_object();
 			}

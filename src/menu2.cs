@@ -181,9 +181,7 @@ public class menu2 : MonoBehaviour
             int consentInt = PlayerPrefs.GetInt ("result_gdpr", 0);
             Debug.Log("consentInt = " + consentInt);
 
-            bool flag = (consentInt == 0) ? false : true;
-
-            if (flag == false) {
+            if (consentInt == 0) {
                 m_panel_gdpr.ShowPanel();
             }
         }
