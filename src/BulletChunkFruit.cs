@@ -72,7 +72,7 @@ public class BulletChunkFruit : AbstractBulletChunk {
 		for (int i = 0, i_len = m_arr_rb2d.Length; i < i_len; i++) {
 			m_arr_rb2d [i].transform.position = transform.position + m_arr_state_rigidbody2d [i].m_pos;
 			m_arr_rb2d [i].transform.eulerAngles = m_arr_state_rigidbody2d [i].m_euler_angles;
-			m_arr_rb2d [i].transform.rotation = m_arr_rb2d [i].transform.rotation;
+			m_arr_rb2d [i].transform.rotation = m_arr_state_rigidbody2d [i].m_rotat;
 			m_arr_rb2d [i].velocity = new Vector2 (0, 0);
 			m_arr_rb2d [i].angularVelocity = 0;
 		}

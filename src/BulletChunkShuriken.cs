@@ -75,7 +75,7 @@ public class BulletChunkShuriken : AbstractBulletChunk
 			// not applied to it.
 			m_arr_rb2d[i].transform.position = this.transform.position + m_arr_state_rigidbody2d[i].m_pos;
 			m_arr_rb2d[i].transform.eulerAngles = m_arr_state_rigidbody2d[i].m_euler_angles;
-			m_arr_rb2d[i].transform.rotation = m_arr_rb2d[i].transform.rotation;
+			m_arr_rb2d[i].transform.rotation = m_arr_state_rigidbody2d[i].m_rotat;
 			m_arr_rb2d[i].velocity = new Vector2(0.0f, 0.0f);
 			m_arr_rb2d[i].angularVelocity = 0.0f;
 		}
