@@ -110,14 +110,14 @@ public class ManagerTextRender : MonoBehaviour {
 	/// </summary>
 	public void add_token_show(Vector3 pos, int number_token, string text){
 		GameObject t_obj = SimplePool.Spawn(m_token, pos, this.transform.rotation);
-		HideBathTokenView t_text = t_obj.transform.GetComponent<HideBathTokenView>();
-		t_text.init(number_token,text);
+		HideBathTokenView t_token = t_obj.transform.GetComponent<HideBathTokenView>();
+		t_token.init(number_token,text);
 	}
 
 	public void add_rollfruit_show(Vector3 pos, string text){
 		GameObject t_obj = SimplePool.Spawn(m_roll_fruit, pos, this.transform.rotation);
-		RollFruitHide t_text = t_obj.transform.GetComponent<RollFruitHide>();
-		t_text.init(text);
+		RollFruitHide t_roll_fruit = t_obj.transform.GetComponent<RollFruitHide>();
+		t_roll_fruit.init(text);
 	}
 
 	/// <summary>

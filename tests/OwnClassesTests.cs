@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The game's own classes that every job rests on: Messenger, SimplePool, Singleton and the bullet base.
+/// The game's own classes that the scripts share: Messenger, SimplePool, Singleton and the bullet base.
 /// </summary>
 public class MessengerTests : GameTest
 {
